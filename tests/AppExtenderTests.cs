@@ -5,7 +5,6 @@ using AlnoZa.AppFxApi;
 using AlnoZa.AppFxApi.Defs;
 using AlnoZa.Controls;
 using AlnoZa.Presets;
-using AlnoZa.YTConverterAppExt;
 using Xunit;
 
 namespace AlnoZa.YTConverterAppExt.Tests
