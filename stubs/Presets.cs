@@ -14,8 +14,8 @@ namespace AlnoZa.Presets
 
     public class PresetCollection
     {
-        public IList<string> Categories { get; set; } = new List<string>();
-        public IList<Preset> Presets { get; set; } = new List<Preset>();
+        public IList<string> Categories { get; } = new List<string>();
+        public IList<Preset> Presets { get; } = new List<Preset>();
         public int DefaultPreset { get; set; }
     }
 }
